@@ -152,7 +152,7 @@ namespace RalroNor
                 else if (p.m_radio_index == 10)
                 {
                     p.m_cmd[0] = 0x46;
-                        p.m_cmd[1] = 0x57;
+                    p.m_cmd[1] = 0x57;
                     p.m_cmd[2] = 0x4f;
                     p.m_cmd[3] = 0x4c;
                     p.m_cmd[4] = (byte)(0x31 + j);
