@@ -504,10 +504,7 @@ namespace RalroNor
                 // includes the trailing bytes.
                 p.m_Port.ReadData(m_data_buf, 0, 12);
                 m_data_buf[12] = 0;
-                System.Text.Encoding converter = System.Text.Encoding.Default;
-
-                string s = converter.GetString(m_data_buf);
-                p.SetVersionInfo(s);
+                p.SetVersionInfo(System.Text.Encoding.Default.GetString(m_data_buf));
             }
 
             //Bank选择
