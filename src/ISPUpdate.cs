@@ -385,9 +385,9 @@ namespace RalroNor
                 // read.
                 p.m_Port.OpenPort(9600);
 
-                // Polls up to 60 times, 300 ms apart, for about 18 seconds in all. It stops early
-                // when 0x4f arrives. If no reply comes, the loop simply runs out and carries on
-                // without an error.
+                // Polls up to 60 times, pausing 300 ms before each read. It stops early when 0x4f
+                // arrives. If no reply comes, the loop simply runs out and carries on without an
+                // error.
                 for (int k = 0; k < 60; k++)
                 {
                     System.Threading.Thread.Sleep(300);
